@@ -13,7 +13,7 @@ namespace Antibody
     /// original game that need saving
     /// </summary> 
    
-    class Stores
+    public class Stores
     {
 
         static bool warned = false;

@@ -568,6 +568,7 @@ namespace Antibody
                     if (gamestate.state == 1)
                     {
                         gamestate.state = 6;
+                        saveHighScoreNow();
                         storageWarning("Thanks for trying out ANTIBODY. You've got to the end of this trial, if you liked playing, please consider buying ANTIBODY. \n\n Thanks for playing!\n\nt.a.c.s");
                         return;
                     }
@@ -699,6 +700,10 @@ namespace Antibody
 
                     }
                     actionGame(gameTime);
+                    if ((gamestate.state == 6) || (gamestate.clear == true))
+                    {
+                        saveHighScoreNow();
+                    }
                     if (gamestate.dificulty == 6)
                     {
                         if (gamer != null)
