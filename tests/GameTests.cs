@@ -90,8 +90,9 @@ public class GameTests
         string dir = NewDir();
         string output = Play(dir, "\nStart\n\n");
         Assert.True(InOrder(output, "sprites/title \"press start\"", "sprites/menu sprites/play sprites/help sprites/quit"), output);
-        Assert.Equal(new[] { "Nova", "Blip", "Quark", "Zephyr", "Orbit" }, Scores(dir).PlayerName);
-        Assert.Equal(new[] { 18, 9, 7, 5, 3 }, Scores(dir).Level);
+        Stores.HighScoreData saved = Scores(dir);
+        Assert.Equal(new[] { "Nova", "Blip", "Quark", "Zephyr", "Orbit" }, saved.PlayerName);
+        Assert.Equal(new[] { 18, 9, 7, 5, 3 }, saved.Level);
 
         File.WriteAllText(ScoresFile(dir), File.ReadAllText(ScoresFile(dir)).Replace("Nova", "Vega"));
         Play(dir, "Start\n\n");

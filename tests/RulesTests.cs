@@ -72,7 +72,8 @@ public class RulesTests
         }
         string output = screen.ToString();
         Assert.True(GameTests.InOrder(output, "\" Level: 20\"", "sprites/allclear\n", "sprites/menu sprites/play"), output);
-        Assert.Equal("Guest", GameTests.Scores(dir).PlayerName[0]);
-        Assert.Equal(20, GameTests.Scores(dir).Level[0]);
+        Stores.HighScoreData saved = GameTests.Scores(dir);
+        Assert.Equal("Guest", saved.PlayerName[0]);
+        Assert.Equal(20, saved.Level[0]);
     }
 }

@@ -83,9 +83,10 @@ namespace Antibody
                 {
                     //turn toward the antibody, keeping my own pace
                     Vector2 toward = new Vector2(me.X - c.locSize.X, me.Y - c.locSize.Y);
-                    if (toward.Length() > 0)
+                    float distance = toward.Length();
+                    if (distance > 0)
                     {
-                        c.speed = toward * (c.speed.Length() / toward.Length());
+                        c.speed = toward * (c.speed.Length() / distance);
                     }
                     if (c.locSize.Intersects(me))
                     {
