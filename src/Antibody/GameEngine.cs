@@ -256,8 +256,8 @@ namespace Antibody
             yoff = (height - tilew * GameState.grid_height) / 2;
 
             viewportRect = new Rectangle(0, 0,
-                (int)(width),
-                (int)(height));
+                width,
+                height);
 
             //can create various matrices here that we will need for 3D
 
@@ -287,8 +287,7 @@ namespace Antibody
             avatarAnimations[2] = new AvatarAnimation(AvatarAnimationPreset.Clap);
             avatarAnimations[3] = new AvatarAnimation(AvatarAnimationPreset.MaleIdleLookAround);
 
-            AvatarAnimation animation = avatarAnimations[0];
-            anim = new AvatarBlendedAnimation(animation);
+            anim = new AvatarBlendedAnimation(avatarAnimations[0]);
             base.LoadContent();
 
         }
@@ -494,10 +493,9 @@ namespace Antibody
                 gamer = Gamer.SignedInGamers[pad];
                 if (gamer != null)
                 {
-                    AsyncCallback callback = new AsyncCallback(processGamer);
                     try
                     {
-                        gamer.BeginGetProfile(callback, gamer);
+                        gamer.BeginGetProfile(new AsyncCallback(processGamer), gamer);
                     }
                     catch (Exception e)
                     {
@@ -622,8 +620,7 @@ namespace Antibody
                 if (getStartFromAnyPad())
                 {
 
-                    AsyncCallback device = new AsyncCallback(processStorage);
-                    Guide.BeginShowStorageDeviceSelector(device, null);
+                    Guide.BeginShowStorageDeviceSelector(new AsyncCallback(processStorage), null);
                     gamestate.state = 0;
                     hasGamer = true;
                 }
@@ -763,7 +760,6 @@ namespace Antibody
             {
                 return;
             }
-            Random r = new Random();
 
             ArrayList remove = new ArrayList();
             ArrayList add = new ArrayList();
@@ -1240,7 +1236,6 @@ namespace Antibody
             }
             else
             {
-                float test = 0.3f;
                 if (GamePad.GetState(pad).Buttons.A != ButtonState.Pressed)
                 {
                     if (GamePad.GetState(pad).Buttons.B != ButtonState.Pressed)

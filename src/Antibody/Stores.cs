@@ -156,8 +156,7 @@ namespace Antibody
                     {
                         //Read the data from the file
                         XmlSerializer serializer = new XmlSerializer(typeof(HighScoreData));
-                        HighScoreData data = (HighScoreData)serializer.Deserialize(stream);
-                        theData = data;
+                        theData = (HighScoreData)serializer.Deserialize(stream);
                     }
                 }
             }catch(Exception e)
