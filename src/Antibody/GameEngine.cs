@@ -81,7 +81,7 @@ namespace Antibody
         //3d stuff
 
         private ThreeDScene scene = new ThreeDScene();
-        private Character player = new Character(0);
+        private Character player = new Character(Character.TYPE_CELL);
 
         private BloomComponent bloom;
         private static AvatarBlendedAnimation anim;
@@ -92,11 +92,9 @@ namespace Antibody
         Matrix world;
         Matrix proj;
         Matrix view;
-        //2
         Matrix worldGame;
         Matrix projGame;
         Matrix viewGame;
-        //3
 
         private static AvatarAnimation[] avatarAnimations;
         private const float CameraDefaultArc = 30;
