@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using Antibody;
 using Xunit;
 
-/// <summary>Each job played from the program's start: the built game, a pad script, what it prints and saves.</summary>
+/// <summary>The game played from its start: the built game, a pad script, what it prints and saves.</summary>
 public class GameTests
 {
     internal static string NewDir()
